@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+namespace MaxPID.Helpers
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class HelperFunctions
+    {
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Content.PM;
+using MaxPID.Droid.Data;
+
+namespace MaxPID.Droid.Activities
+{
+    [Activity(MainLauncher = true, Icon = "@mipmap/ic_launcher", ScreenOrientation = ScreenOrientation.Landscape)]
+    public class SplashActivity : Activity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            
+            SetContentView(Resource.Layout.SplashScreen);
+            var token = GetActiveToken();
+            using (Handler handler = new Handler(Looper.MainLooper))
+            {
+                handler.PostDelayed(new Action(() =>
+                                                {
+                                                    if (string.IsNullOrEmpty(token))
+                                                    {
+                                                        HelperMethods.ReorderActivityToFront(this, typeof(LoginActivity));
+                                                    }
+                                                    else
+                                                    {
+                                                        var intent = new Intent(this, typeof(WebViewActivity));
+                                                        intent.PutExtra("account.token", token);
+                                                        HelperMethods.ReorderActivityToFront(this, intent);
+                                                    }
+                                                }), 1500);
+            }
+
+        }
+
+        private string GetActiveToken()
+        {
+            var expirationDateTime = HelperMethods.GetStringFromShredPref(this, "account.token.expiration");
+            if (!string.IsNullOrEmpty(expirationDateTime) && DateTime.Parse(expirationDateTime) > DateTime.Now)
+            {
+                return HelperMethods.GetStringFromShredPref(this, "account.token");
+            }
+
+            return "";
+        }
+    }
+}
