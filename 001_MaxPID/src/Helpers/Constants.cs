@@ -1,11 +1,14 @@
+using System;
+
 namespace MaxPID.Helpers
 {
     public class Constants
     {
         /// <summary>
         /// format: {Protocol}://{Address}; [example=http://192.168.0.1 or http://localhost]
+        /// The environment variable MAXPID_BASE_URL sets it when present.
         /// </summary>
-        public const string BaseUrl = "https://api.example";
+        public static string BaseUrl = Environment.GetEnvironmentVariable("MAXPID_BASE_URL") ?? "https://api.example";
 
         /// <summary>
         /// Storage key for the token's expiry, stored beside AccountTokenKey.

@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
+using MaxPID.Helpers;
 using Newtonsoft.Json;
 
 namespace MaxPID.Services
@@ -12,6 +13,12 @@ namespace MaxPID.Services
     {
         public bool Success { get; set; }
         public string Message { get; set; }
+    }
+
+    public class AccessTokenResponce
+    {
+        public string access_token { get; set; }
+        public int expires_in { get; set; }
     }
 
     public class WebServices
@@ -33,7 +40,7 @@ namespace MaxPID.Services
             try{
             using (var client = new HttpClient() { Timeout = TimeSpan.FromSeconds(20) })
             {
-                client.BaseAddress = new Uri("https://api.example");
+                client.BaseAddress = new Uri(Constants.BaseUrl);
                 var response = await client.PostAsync("/Token", new FormUrlEncodedContent(pairs));
                 var content = await response.Content.ReadAsStringAsync();
 
@@ -58,7 +65,7 @@ namespace MaxPID.Services
             var requestModel = new 
             {
                 Email = email,
-                ResetUrl = "https://api.example/reset-password"
+                ResetUrl = Constants.BaseUrl + "/reset-password"
             };
 
             var jsonModel = JsonConvert.SerializeObject(requestModel);
@@ -66,7 +73,7 @@ namespace MaxPID.Services
             try{
             using (var client = new HttpClient() { Timeout = TimeSpan.FromSeconds(20) })
             {
-                    client.BaseAddress = new Uri("https://api.example");
+                    client.BaseAddress = new Uri(Constants.BaseUrl);
 
                     // Serializing a non-null object never yields an empty string here, so content
                     // is always set.

@@ -125,6 +125,11 @@ namespace MaxPID.Droid.Activities
             }
 
             public Task<string> JsResult => source.Task;
+
+            public void OnReceiveValue(Java.Lang.Object value)
+            {
+                source.TrySetResult(value?.ToString());
+            }
         }
     }
 }
