@@ -22,10 +22,10 @@ while (Device.Front != null && (line = Console.ReadLine()) != null)
     {
         "type" => Device.Type(field[0], field.Length > 1 ? field[1] : ""),
         "tap" => Device.Tap(rest),
-        "back" => Run(Device.Back),
-        "load" => page != null && Run(() => page.LoadUrl(rest)),
-        "js" => page != null && Run(() => Device.Post(() => page.RunScript(rest))),
-        "network" when rest is "on" or "off" => Run(() => Device.NetworkOn = rest == "on"),
+        "back" => Act(Device.Back),
+        "load" => page != null && Act(() => page.LoadUrl(rest)),
+        "js" => page != null && Act(() => Device.Post(() => Script(rest))),
+        "network" when rest is "on" or "off" => Act(() => Device.NetworkOn = rest == "on"),
         _ => false
     };
     if (!known)
@@ -33,7 +33,20 @@ while (Device.Front != null && (line = Console.ReadLine()) != null)
     Device.Run(() => Device.Idle);
 }
 
-static bool Run(Action action)
+// A page's script error is the page's: it is printed and the app goes on.
+static void Script(string script)
+{
+    try
+    {
+        Device.RunScript(script);
+    }
+    catch (Exception e)
+    {
+        Console.WriteLine("script error: " + e.Message);
+    }
+}
+
+static bool Act(Action action)
 {
     action();
     return true;

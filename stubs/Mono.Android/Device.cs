@@ -36,6 +36,11 @@ namespace Android
         public static WebView Page => Front?.Views.Values.OfType<WebView>().FirstOrDefault();
 
         /// <summary>
+        /// Runs script in the page in front, as the page's own script would, and gives its value as JSON text.
+        /// </summary>
+        public static string RunScript(string script) => Page.RunScript(script);
+
+        /// <summary>
         /// Nothing is queued and no async handler of the app is still running.
         /// </summary>
         public static bool Idle
@@ -126,8 +131,7 @@ namespace Android
 
         internal static void Show(string line)
         {
-            lock (Screen)
-                Screen.Add(line);
+            Screen.Add(line);
             Console.WriteLine(line);
         }
 
@@ -274,10 +278,7 @@ namespace Android.Webkit
         public void EvaluateJavascript(string script, IValueCallback resultCallback) =>
             Device.Post(() => resultCallback?.OnReceiveValue(new Java.Lang.Object(RunScript(script))));
 
-        /// <summary>
-        /// Runs script in the page and gives its value as JSON text.
-        /// </summary>
-        public string RunScript(string script) => JsonSerializer.Serialize(_engine.Evaluate(script).ToObject());
+        internal string RunScript(string script) => JsonSerializer.Serialize(_engine.Evaluate(script).ToObject());
 
         void GoBack()
         {

@@ -14,7 +14,8 @@ namespace MaxPID.Tests
     /// </summary>
     public static class Api
     {
-        public static readonly string Url = "http://127.0.0.1:" + FreePort();
+        static readonly int Port = FreePort();
+        public static readonly string Url = "http://127.0.0.1:" + Port;
 
         static Api()
         {
@@ -24,7 +25,7 @@ namespace MaxPID.Tests
             {
                 try
                 {
-                    using (new TcpClient(new System.Uri(Url).Host, new System.Uri(Url).Port))
+                    using (new TcpClient("127.0.0.1", Port))
                         break;
                 }
                 catch (SocketException)

@@ -130,7 +130,7 @@ namespace MaxPID.Tests
         {
             Launch();
             SignIn();
-            Assert.Equal(Pref("account.token"), JsonSerializer.Deserialize<string>(Device.Page.RunScript("window.localStorage.getItem('account.token')")));
+            Assert.Equal(Pref("account.token"), JsonSerializer.Deserialize<string>(Device.RunScript("window.localStorage.getItem('account.token')")));
             Assert.Equal(2, Device.Screen.FindAll(line => line == "page: https://viewer.example").Count);
             AssertShown("view logo: Gone");
             AssertShown("view webView: Visible");
@@ -179,7 +179,7 @@ namespace MaxPID.Tests
         {
             Launch();
             SignIn();
-            Device.Post(() => Device.Page.RunScript("Android.OpenUrl('https://example.org/help')"));
+            Device.Post(() => Device.RunScript("Android.OpenUrl('https://example.org/help')"));
             Settle();
             AssertShown("browser: https://example.org/help");
         }
