@@ -89,7 +89,10 @@ namespace Android
                         var now = _clock.ElapsedMilliseconds;
                         if (now >= end)
                             return false;
-                        var first = _queue.Count == 0 ? -1 : _queue.IndexOf(_queue.MinBy(item => item.Due));
+                        var first = -1;
+                        for (var i = 0; i < _queue.Count; i++)
+                            if (first < 0 || _queue[i].Due < _queue[first].Due)
+                                first = i;
                         if (first >= 0 && _queue[first].Due <= now)
                         {
                             next = _queue[first].Action;
