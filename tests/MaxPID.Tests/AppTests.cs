@@ -1,10 +1,12 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text.Json;
 using Android;
 using Android.Content;
 using Android.Preferences;
 using MaxPID.Droid.Activities;
+using MaxPID.Helpers;
 using Xunit;
 
 namespace MaxPID.Tests
@@ -56,7 +58,7 @@ namespace MaxPID.Tests
             AssertFront<LoginActivity>();
 
             StorePref("account.token", "{}");
-            StorePref("account.token.expiration", DateTime.Now.AddHours(-1).ToString());
+            StorePref("account.token.expiration", DateTime.Now.AddHours(-1).ToString(Constants.DateFormat, CultureInfo.InvariantCulture));
             Launch();
             AssertFront<LoginActivity>();
         }
@@ -65,7 +67,7 @@ namespace MaxPID.Tests
         public void Start_WithAnUnexpiredToken_OpensTheViewerWithIt()
         {
             StorePref("account.token", "{\"access_token\":\"abc\"}");
-            StorePref("account.token.expiration", DateTime.Now.AddHours(1).ToString());
+            StorePref("account.token.expiration", DateTime.Now.AddHours(1).ToString(Constants.DateFormat, CultureInfo.InvariantCulture));
             Launch();
             AssertFront<WebViewActivity>();
             Assert.Equal("{\"access_token\":\"abc\"}", Device.Front.Intent.GetStringExtra("account.token"));
@@ -74,13 +76,19 @@ namespace MaxPID.Tests
         [Fact]
         public void SignIn_WithARightPassword_StoresTheTokenAndOpensTheViewer()
         {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
             Launch();
             SignIn();
             AssertFront<WebViewActivity>();
             Assert.DoesNotContain(Device.Activities, activity => activity is LoginActivity);
             Assert.Contains("access_token", Pref("account.token"));
-            Assert.True(DateTime.Parse(Pref("account.token.expiration")) > DateTime.Now);
+            Assert.True(DateTime.ParseExact(Pref("account.token.expiration"), Constants.DateFormat, CultureInfo.InvariantCulture) > DateTime.Now);
             Assert.Equal(Pref("account.token"), Device.Front.Intent.GetStringExtra("account.token"));
+
+            // The phone's locale changes before the next start: the stored expiry still reads the same.
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            Launch();
+            AssertFront<WebViewActivity>();
         }
 
         [Fact]

@@ -1,10 +1,12 @@
 using System;
+using System.Globalization;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
 using MaxPID.Droid.Data;
+using MaxPID.Helpers;
 using MaxPID.Services;
 using Newtonsoft.Json;
 using static MaxPID.Droid.Data.HelperMethods;
@@ -54,7 +56,7 @@ namespace MaxPID.Droid.Activities
             {
                 var tokenResult = JsonConvert.DeserializeObject<AccessTokenResponce>(response);
 
-                ChangeSharedPref(this, "account.token.expiration", DateTime.Now.AddSeconds(tokenResult.expires_in).ToString());
+                ChangeSharedPref(this, "account.token.expiration", DateTime.Now.AddSeconds(tokenResult.expires_in).ToString(Constants.DateFormat, CultureInfo.InvariantCulture));
                 ChangeSharedPref(this, "account.token", response);
                 var intent = new Intent(this, typeof(WebViewActivity));
                 intent.PutExtra("account.token", response);

@@ -1,9 +1,11 @@
 using System;
+using System.Globalization;
 using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Content.PM;
 using MaxPID.Droid.Data;
+using MaxPID.Helpers;
 
 namespace MaxPID.Droid.Activities
 {
@@ -38,7 +40,7 @@ namespace MaxPID.Droid.Activities
         private string GetActiveToken()
         {
             var expirationDateTime = HelperMethods.GetStringFromShredPref(this, "account.token.expiration");
-            if (!string.IsNullOrEmpty(expirationDateTime) && DateTime.Parse(expirationDateTime) > DateTime.Now)
+            if (!string.IsNullOrEmpty(expirationDateTime) && DateTime.TryParseExact(expirationDateTime, Constants.DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out var expiration) && expiration > DateTime.Now)
             {
                 return HelperMethods.GetStringFromShredPref(this, "account.token");
             }

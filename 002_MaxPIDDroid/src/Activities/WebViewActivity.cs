@@ -84,7 +84,7 @@ namespace MaxPID.Droid.Activities
 
             if (!string.IsNullOrEmpty(_accessToken))
             {
-                var storedValue = await WriteValueToLocalStorage("account.token", _accessToken.Replace("\"","\\\""));
+                var storedValue = await WriteValueToLocalStorage("account.token", _accessToken.Replace("\\", "\\\\").Replace("'", "\\'"));
                 this._webViewInitialized = true;
                 if (!string.IsNullOrEmpty(storedValue))
                 {

@@ -23,7 +23,7 @@ namespace MaxPID.Droid.Views
 
         public override WebResourceResponse ShouldInterceptRequest(WebView view, IWebResourceRequest request)
         {
-            PageStarted(view, request.Url.Path);
+            PageStarted?.Invoke(view, request.Url.Path);
             return base.ShouldInterceptRequest(view, request);
         }
 
@@ -40,7 +40,7 @@ namespace MaxPID.Droid.Views
 
             if (loadingFinished && !redirect)
             {
-                PageFinished(view, url);
+                PageFinished?.Invoke(view, url);
             }
             else
             {
