@@ -1,5 +1,5 @@
 // A plain stand-in for Xamarin's Mono.Android, not Android itself: only the members that
-// 002_MaxPIDDroid calls. What the phone does behind them is in Device.cs.
+// MaxPID.Droid calls. What the phone does behind them is in Device.cs.
 using System;
 using System.Collections.Generic;
 using Android.Content;
