@@ -13,7 +13,7 @@ namespace MaxPID.Tests
         [Fact]
         public async Task GetToken_GivesTheTokenBodyForARightPasswordAndNullForAWrongOne()
         {
-            var token = JsonConvert.DeserializeObject<AccessTokenResponce>(await WebServices.GetToken("user@example.com", "secret1"));
+            var token = JsonConvert.DeserializeObject<AccessTokenResponse>(await WebServices.GetToken("user@example.com", "secret1"));
             Assert.False(string.IsNullOrEmpty(token.access_token));
             Assert.True(token.expires_in > 0);
             Assert.Null(await WebServices.GetToken("user@example.com", "wrong"));

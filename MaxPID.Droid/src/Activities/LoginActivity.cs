@@ -54,7 +54,7 @@ namespace MaxPID.Droid.Activities
 
             if (!string.IsNullOrEmpty(response))
             {
-                var tokenResult = JsonConvert.DeserializeObject<AccessTokenResponce>(response);
+                var tokenResult = JsonConvert.DeserializeObject<AccessTokenResponse>(response);
 
                 ChangeSharedPref(this, "account.token.expiration", DateTime.Now.AddSeconds(tokenResult.expires_in).ToString(Constants.DateFormat, CultureInfo.InvariantCulture));
                 ChangeSharedPref(this, "account.token", response);

@@ -39,10 +39,10 @@ namespace MaxPID.Droid.Activities
 
         private string GetActiveToken()
         {
-            var expirationDateTime = HelperMethods.GetStringFromShredPref(this, "account.token.expiration");
+            var expirationDateTime = HelperMethods.GetStringFromSharedPref(this, "account.token.expiration");
             if (!string.IsNullOrEmpty(expirationDateTime) && DateTime.TryParseExact(expirationDateTime, Constants.DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out var expiration) && expiration > DateTime.Now)
             {
-                return HelperMethods.GetStringFromShredPref(this, "account.token");
+                return HelperMethods.GetStringFromSharedPref(this, "account.token");
             }
 
             return "";

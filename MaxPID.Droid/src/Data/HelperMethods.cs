@@ -75,7 +75,7 @@ namespace MaxPID.Droid.Data
             prefs.Apply();
         }
 
-        public static string GetStringFromShredPref(Context context, string prefKey)
+        public static string GetStringFromSharedPref(Context context, string prefKey)
         {
             var prefs = PreferenceManager.GetDefaultSharedPreferences(context);
             var token = prefs.GetString(prefKey, string.Empty);

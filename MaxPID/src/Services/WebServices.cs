@@ -15,7 +15,7 @@ namespace MaxPID.Services
         public string Message { get; set; }
     }
 
-    public class AccessTokenResponce
+    public class AccessTokenResponse
     {
         public string access_token { get; set; }
         public int expires_in { get; set; }
@@ -44,7 +44,7 @@ namespace MaxPID.Services
                 var response = await client.PostAsync("/Token", new FormUrlEncodedContent(pairs));
                 var content = await response.Content.ReadAsStringAsync();
 
-                var tokenResponse = JsonConvert.DeserializeObject<AccessTokenResponce>(content);
+                var tokenResponse = JsonConvert.DeserializeObject<AccessTokenResponse>(content);
 
                 // A rejected login still returns a body, so the missing access_token is what marks
                 // failure rather than the status code.
