@@ -20,7 +20,7 @@ namespace MaxPID.Droid.Activities
             var token = GetActiveToken();
             using (Handler handler = new Handler(Looper.MainLooper))
             {
-                handler.PostDelayed(new Action(() =>
+                handler.PostDelayed(() =>
                                                 {
                                                     if (string.IsNullOrEmpty(token))
                                                     {
@@ -32,7 +32,7 @@ namespace MaxPID.Droid.Activities
                                                         intent.PutExtra("account.token", token);
                                                         HelperMethods.ReorderActivityToFront(this, intent);
                                                     }
-                                                }), 1500);
+                                                }, 1500);
             }
 
         }

@@ -78,8 +78,7 @@ namespace MaxPID.Droid.Data
         public static string GetStringFromSharedPref(Context context, string prefKey)
         {
             var prefs = PreferenceManager.GetDefaultSharedPreferences(context);
-            var token = prefs.GetString(prefKey, string.Empty);
-            return token;
+            return prefs.GetString(prefKey, string.Empty);
         }
         
         public static bool IsOnline(Context context,string toastMessage = null)
