@@ -12,7 +12,7 @@ using Xunit;
 namespace MaxPID.Tests
 {
     /// <summary>
-    /// The app's jobs, started from the launcher and used as a person would on the stand-in device.
+    /// What the app does, started from the launcher and used as a person would on the stand-in device.
     /// </summary>
     public class AppTests
     {
